@@ -760,9 +760,8 @@ namespace HAServerUi
             if (configurationHandler.LoadConfiguration() == ERROR_CODE.SUCCESS)
             {
                 // This method may be called from a non-UI thread, so the work is marshalled with
-                // Invoke. The two branches repeat the same steps and must be kept in step. Only
-                // the direct branch refills the card list from the live adapters when no card is
-                // configured.
+                // Invoke. The two branches repeat the same steps and must be kept in step. Both
+                // refill the card list from the live adapters when no card is configured.
                 if (this.InvokeRequired)
                 {
                     this.Invoke(((MethodInvoker)delegate {
@@ -785,6 +784,10 @@ namespace HAServerUi
                             {
                                 comboBoxNetworkCard.DropDownWidth = longestEntry;
                             }
+                        }
+                        else
+                        {
+                            comboBoxNetworkCard_MouseDown(null, null);
                         }
 
                         UpdateComboBoxServerAddress();
