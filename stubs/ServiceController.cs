@@ -12,7 +12,6 @@ namespace System.ServiceProcess
     {
         Stopped = 1,
         StartPending = 2,
-        StopPending = 3,
         Running = 4,
     }
 
