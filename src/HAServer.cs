@@ -1796,18 +1796,21 @@ namespace HAServerUi
 
             string tmpValue = "";
 
-            while (reader.Read())
+            using (reader)
             {
-                if (reader.Depth == 1)
+                while (reader.Read())
                 {
-                    // ReadString moves the reader past the element's text, so the loop continues
-                    // with the next element.
-                    tmpValue = reader.ReadString().ToString();
-                    // _languageDic is static, so a second load, or a duplicate element name,
-                    // throws on Add.
-                    _languageDic.Add(reader.Name, tmpValue);
+                    if (reader.Depth == 1)
+                    {
+                        // ReadString moves the reader past the element's text, so the loop continues
+                        // with the next element.
+                        tmpValue = reader.ReadString().ToString();
+                        // _languageDic is static, so a second load, or a duplicate element name,
+                        // throws on Add.
+                        _languageDic.Add(reader.Name, tmpValue);
 
-                    comboBox_Property_Language.Items.Add(reader.Name);
+                        comboBox_Property_Language.Items.Add(reader.Name);
+                    }
                 }
             }
 
@@ -1933,7 +1936,7 @@ namespace HAServerUi
         {
             button_ClientList_Detail.Enabled = false;
             
-            if (0 > ClientlistView.SelectedItems.Count)
+            if (0 == ClientlistView.SelectedItems.Count)
             {
                 return;
             }
@@ -1956,9 +1959,9 @@ namespace HAServerUi
                 ie.Navigate("http://www.naver.com", ref arg0, ref arg1, ref arg2, ref arg3);
                 
             }
-            catch
+            catch (Exception ex)
             {
-                
+                log.Error(string.Format("[HAServer] ShowClientDetailInfo : Exception - {0}", ex.Message));
             }
             finally
             {
