@@ -1121,7 +1121,7 @@ namespace HAServerUi
         /// </summary>
         private ERROR_CODE ChangePassword(string inputNowPassword, string newPassword, string newPasswordConfirm)
         {
-            string currnetLang = LangManager.GetCurrnetLanguage().ToLower();
+            string currentLang = LangManager.GetCurrentLanguage().ToLower();
             string orgPassword = AES256Cipher.Decrypt(configurationHandler.Password, HAEnvironment.AES256_CIPHER_KEY);
             ERROR_CODE ret = ERROR_CODE.SUCCESS;
             DialogResult ret_dlg;
@@ -1159,7 +1159,7 @@ namespace HAServerUi
             // password-rule results are accepted.
             if (ret == ERROR_CODE.SUCCESS || (ret >= ERROR_CODE.CHANGEPWD_PWD_TOO_SHORT && ret <= ERROR_CODE.CHANGEPWD_PWD_INVALID_PATTERN))
             {
-                if (currnetLang == "korean")
+                if (currentLang == "korean")
                 {
                     ret_dlg = MessageBox.Show("비밀번호를 변경하시겠습니까?", "Change Password", MessageBoxButtons.YesNo);
                 }
@@ -1286,8 +1286,8 @@ namespace HAServerUi
                 if (isChanged)
                 {
                     DialogResult ret;
-                    string currnetLang = LangManager.GetCurrnetLanguage().ToLower();
-                    if (currnetLang == "korean")
+                    string currentLang = LangManager.GetCurrentLanguage().ToLower();
+                    if (currentLang == "korean")
                     {
                         ret = MessageBox.Show("설정정보를 변경하시겠습니까?", "Server Setup Change", MessageBoxButtons.YesNo);
                     }
@@ -1407,7 +1407,7 @@ namespace HAServerUi
                 buttonEnable.Enabled = false;
             }
 
-            OnUpdateClinetStatus();
+            OnUpdateClientStatus();
         }
 
         private void UIControlDisable()
@@ -1445,7 +1445,7 @@ namespace HAServerUi
 
         /// <summary>
         /// Waiting locks the controls the same way as the enabled state, but does not call
-        /// OnUpdateClinetStatus.
+        /// OnUpdateClientStatus.
         /// </summary>
         private void UIControlWaiting()
         {
@@ -1907,7 +1907,7 @@ namespace HAServerUi
         }
 
 
-        public void OnUpdateClinetStatus()
+        public void OnUpdateClientStatus()
         {
         }
 

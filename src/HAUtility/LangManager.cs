@@ -80,7 +80,7 @@ namespace HAUtility.LangLib
             return table.TryGetValue(id, out text) ? text : id.ToString();
         }
 
-        public static string GetCurrnetLanguage()
+        public static string GetCurrentLanguage()
         {
             return currentLanguage;
         }
