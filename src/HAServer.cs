@@ -737,7 +737,7 @@ namespace HAServerUi
             VersionPage.Text = string.Format($"{LangManager.TransLanguage(66)}");
             LabelVersionViewVersion.Text = string.Format($"{LangManager.TransLanguage(66)}");
             Label_Version_VersionValue.Text = string.Format("v1.60.0_{0:D02}{1:D02}{2:D02}", buildDate.Year % 100, buildDate.Month, buildDate.Day);
-            LabelVersionViewCopyright.Text = string.Format("{0}", "Copyright 2015 ELMEBEX VELNELOR. All right reserved");
+            LabelVersionViewCopyright.Text = "Copyright 2015 ELMEBEX VELNELOR. All right reserved";
         }
 
         private static string BytesToString(byte[] bytes)
@@ -1035,7 +1035,7 @@ namespace HAServerUi
             }
             else
             {
-                configurationHandler.NetworkCard = comboBoxNetworkCard.Text.ToString();
+                configurationHandler.NetworkCard = comboBoxNetworkCard.Text;
             }
 
             configurationHandler.Password = AES256Cipher.Encrypt(textBoxPassword.Text, HAEnvironment.AES256_CIPHER_KEY);
@@ -1106,7 +1106,7 @@ namespace HAServerUi
 
             if (configurationHandler.UpdateConfiguration() != ERROR_CODE.SUCCESS)
             {
-                log.Error(string.Format("[HAServer] Apply : UpdateConfiguration"));
+                log.Error("[HAServer] Apply : UpdateConfiguration");
                 return false;
             }
 
@@ -1487,9 +1487,8 @@ namespace HAServerUi
         /// </summary>
         private void StartHAServerService()
         {
-            ServiceController controller = null;
             string serviceName = "HA Server Service";
-            controller = new ServiceController(serviceName);
+            ServiceController controller = new ServiceController(serviceName);
 
             if (controller != null)
             {
@@ -1804,7 +1803,7 @@ namespace HAServerUi
                     {
                         // ReadString moves the reader past the element's text, so the loop continues
                         // with the next element.
-                        tmpValue = reader.ReadString().ToString();
+                        tmpValue = reader.ReadString();
                         // _languageDic is static, so a second load, or a duplicate element name,
                         // throws on Add.
                         _languageDic.Add(reader.Name, tmpValue);
