@@ -32,9 +32,9 @@ namespace HAServerUi
         {
             InitializeComponent();
             Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_003);
-            labelNowPassword.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_001)} :");
-            labelNewPassword.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_002)} :");
-            labelNewPasswordConfirm.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_004)} :");
+            labelNowPassword.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_001)} :";
+            labelNewPassword.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_002)} :";
+            labelNewPasswordConfirm.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_004)} :";
             buttonOk.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_005);
             buttonCancel.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_006);
         }

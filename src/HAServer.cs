@@ -734,8 +734,8 @@ namespace HAServerUi
             DateTime buildDate = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Local);
             buildDate = buildDate.AddDays(version.Build);
 
-            VersionPage.Text = string.Format($"{LangManager.TransLanguage(66)}");
-            LabelVersionViewVersion.Text = string.Format($"{LangManager.TransLanguage(66)}");
+            VersionPage.Text = LangManager.TransLanguage(66);
+            LabelVersionViewVersion.Text = LangManager.TransLanguage(66);
             Label_Version_VersionValue.Text = string.Format("v1.60.0_{0:D02}{1:D02}{2:D02}", buildDate.Year % 100, buildDate.Month, buildDate.Day);
             LabelVersionViewCopyright.Text = "Copyright 2015 ELMEBEX VELNELOR. All right reserved";
         }
@@ -1001,18 +1001,18 @@ namespace HAServerUi
         public void LoadLanguage()
         {
             LangManager.SetLanguage(configurationHandler.Language);
-            Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_034)}");
-            SetupPage.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_031)}");
-            labelNetworkCard.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_018)} :");
-            labelServerAddress.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_019)} :");
-            labelServerPort.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_020)} :");
-            labelSMAddress.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_022)} :");
-            labelSMPort.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_023)} :");
-            labelPassword.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_000)} :");
-            buttonChangePassword.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_003)}");
-            buttonEnable.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_029)}");
-            buttonDisable.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_030)}");
-            buttonCancel.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_007)}");
+            Text = LangManager.TransLanguage(ID_LABEL.LABEL_034);
+            SetupPage.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_031);
+            labelNetworkCard.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_018)} :";
+            labelServerAddress.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_019)} :";
+            labelServerPort.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_020)} :";
+            labelSMAddress.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_022)} :";
+            labelSMPort.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_023)} :";
+            labelPassword.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_000)} :";
+            buttonChangePassword.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_003);
+            buttonEnable.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_029);
+            buttonDisable.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_030);
+            buttonCancel.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_007);
 
             LoadLanguageClientListView();
             LoadLanguagePropertyView();
@@ -1647,14 +1647,14 @@ namespace HAServerUi
 
         private void LoadLanguagePropertyView()
         {
-            PropertyPage.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_058)}");
-            label_Property_Language.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_059)} :");
-            label_Property_FailOverDectionTime.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_060)} :");
-            label_Property_FailoverTimeout.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_061)} :");
-            label_Property_FailbackTimeout.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_062)} :");
-            button_Property_Default.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_063)}");
-            button_Property_Modify.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_064)}");
-            button_Property_Save.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_065)}");
+            PropertyPage.Text = LangManager.TransLanguage(ID_LABEL.LABEL_058);
+            label_Property_Language.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_059)} :";
+            label_Property_FailOverDectionTime.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_060)} :";
+            label_Property_FailoverTimeout.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_061)} :";
+            label_Property_FailbackTimeout.Text = $"{LangManager.TransLanguage(ID_LABEL.LABEL_062)} :";
+            button_Property_Default.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_063);
+            button_Property_Modify.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_064);
+            button_Property_Save.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_065);
         }
         /// <summary>
         /// Modify and Save share one position, so exactly one of them is visible. Modify shows
@@ -1841,19 +1841,19 @@ namespace HAServerUi
             // 초기화 할 때 필요한것만 넣음. 미리 다 해두면 Column 개수를 미리 입력해두던가 해야되고
             //                               삭제했다가 다시 추가하기 힘들어짐.
             ColumnHeader ipAddress = new ColumnHeader();
-            ipAddress.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_054)}");
+            ipAddress.Text = LangManager.TransLanguage(ID_LABEL.LABEL_054);
             ipAddress.TextAlign = HorizontalAlignment.Center;
             ipAddress.Width = width;
             ClientlistView.Columns.Add(ipAddress);
 
             ColumnHeader clientMode = new ColumnHeader();
-            clientMode.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_055)}");
+            clientMode.Text = LangManager.TransLanguage(ID_LABEL.LABEL_055);
             clientMode.TextAlign = HorizontalAlignment.Center;
             clientMode.Width = width;
             ClientlistView.Columns.Add(clientMode);
 
             ColumnHeader clientState = new ColumnHeader();
-            clientState.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_056)}");
+            clientState.Text = LangManager.TransLanguage(ID_LABEL.LABEL_056);
             clientState.TextAlign = HorizontalAlignment.Center;
             clientState.Width = width - 18; // Scroll Bar Width
             ClientlistView.Columns.Add(clientState);
@@ -1863,15 +1863,15 @@ namespace HAServerUi
 
         private void LoadLanguageClientListView()
         {
-            ClientListPage.Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_053)}");
+            ClientListPage.Text = LangManager.TransLanguage(ID_LABEL.LABEL_053);
             // Columns are retitled only after InitClientListView has created all three.
             if (3 == ClientlistView.Columns.Count)
             {
-                ClientlistView.Columns[0].Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_054)}");
-                ClientlistView.Columns[1].Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_055)}");
-                ClientlistView.Columns[2].Text = string.Format($"{LangManager.TransLanguage(ID_LABEL.LABEL_056)}");
+                ClientlistView.Columns[0].Text = LangManager.TransLanguage(ID_LABEL.LABEL_054);
+                ClientlistView.Columns[1].Text = LangManager.TransLanguage(ID_LABEL.LABEL_055);
+                ClientlistView.Columns[2].Text = LangManager.TransLanguage(ID_LABEL.LABEL_056);
             }
-            button_ClientList_Detail.Text = string.Format($"{LangManager.TransLanguage(ID_BUTTON.BUTTON_057)}");
+            button_ClientList_Detail.Text = LangManager.TransLanguage(ID_BUTTON.BUTTON_057);
         }
 
         private void UpdateClientListView()
